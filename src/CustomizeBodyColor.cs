@@ -28,9 +28,9 @@ public class CustomizeBodyColor : MonoBehaviour
 
     void OnEnable()
     {
-        // The previewed vehicle is the first child of vehicleParent. It is fetched on each enable
-        // because the selected vehicle may have changed.
-        VehicleBuilder = vehicleParent.GetChild(0).GetComponent<VehicleBuilder>();
+        // The previewed vehicle is the child of vehicleParent at the selected index. It is fetched
+        // on each enable because the selected vehicle may have changed.
+        VehicleBuilder = vehicleParent.GetChild(Data.selectedVehicle).GetComponent<VehicleBuilder>();
 
         currentColor = SaveSystem.OwnedVehicleGetBodyColor(Data.selectedVehicle);
 
@@ -48,7 +48,7 @@ public class CustomizeBodyColor : MonoBehaviour
         currentColor = Helper.ColorToString(color, false);
         if (VehicleBuilder == null)
         {
-            VehicleBuilder = vehicleParent.GetChild(0).GetComponent<VehicleBuilder>();
+            VehicleBuilder = vehicleParent.GetChild(Data.selectedVehicle).GetComponent<VehicleBuilder>();
         }
         VehicleBuilder.RefreshBodyColor(color);
         SetPrice();

@@ -43,7 +43,7 @@ public class CustomizeRims : MonoBehaviour
         totalPrice = 0;
         colorPrice = 0;
 
-        VehicleBuilder = vehicleParent.GetChild(0).GetComponent<VehicleBuilder>();
+        VehicleBuilder = vehicleParent.GetChild(Data.selectedVehicle).GetComponent<VehicleBuilder>();
         
         currentRims = SaveSystem.OwnedVehicleGetCustomization(Data.selectedVehicle, "Rims");
         currentColor = SaveSystem.OwnedVehicleGetModPartColor(Data.selectedVehicle, "Rims", currentRims);

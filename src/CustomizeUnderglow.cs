@@ -31,7 +31,7 @@ public class CustomizeUnderglow : MonoBehaviour
 
     void OnEnable()
     {
-        VehicleBuilder = vehicleParent.GetChild(0).GetComponent<VehicleBuilder>();
+        VehicleBuilder = vehicleParent.GetChild(Data.selectedVehicle).GetComponent<VehicleBuilder>();
 
         // Underglow colour is stored as a customization string, not as a mod-part colour.
         currentColor = SaveSystem.OwnedVehicleGetCustomizationString(Data.selectedVehicle, "Underglow");
@@ -50,7 +50,7 @@ public class CustomizeUnderglow : MonoBehaviour
         currentColor = Helper.ColorToString(color, false);
         if (VehicleBuilder == null)
         {
-            VehicleBuilder = vehicleParent.GetChild(0).GetComponent<VehicleBuilder>();
+            VehicleBuilder = vehicleParent.GetChild(Data.selectedVehicle).GetComponent<VehicleBuilder>();
         }
         VehicleBuilder.RefreshUnderglow(color);
         SetPrice();

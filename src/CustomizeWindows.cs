@@ -27,7 +27,7 @@ public class CustomizeWindows : MonoBehaviour
 
     void OnEnable()
     {
-        VehicleBuilder = vehicleParent.GetChild(0).GetComponent<VehicleBuilder>();
+        VehicleBuilder = vehicleParent.GetChild(Data.selectedVehicle).GetComponent<VehicleBuilder>();
 
         currentTint = SaveSystem.OwnedVehicleGetWindowsTint(Data.selectedVehicle);
         changes = 0;

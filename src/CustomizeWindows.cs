@@ -30,7 +30,8 @@ public class CustomizeWindows : MonoBehaviour
         VehicleBuilder = vehicleParent.GetChild(Data.selectedVehicle).GetComponent<VehicleBuilder>();
 
         currentTint = SaveSystem.OwnedVehicleGetWindowsTint(Data.selectedVehicle);
-        changes = 0;
+        // The slider echoes the saved tint only when SetStartTint moves it.
+        changes = slider.value == currentTint ? 1 : 0;
 
         SetStartTint();
     }
@@ -42,8 +43,8 @@ public class CustomizeWindows : MonoBehaviour
 
     public void SliderValueChange(float value)
     {
-        // The first call after enable is the slider echoing the saved tint set in SetStartTint, so
-        // it is ignored. Preview and price react from the second call on.
+        // The slider's echo of the saved tint set in SetStartTint is ignored; preview and price
+        // react to the calls after it.
         changes++;
         if (changes > 1)
         {

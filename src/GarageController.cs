@@ -35,6 +35,8 @@ public class GarageController : MonoBehaviour
             active = 0;
             Data.selectedVehicle = active;
         }
+        // The garage opens on the vehicle chosen before, e.g. when coming back from a race.
+        active = Data.selectedVehicle;
 
         GetVehicles();
 

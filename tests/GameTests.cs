@@ -100,6 +100,10 @@ public class GameTests
         Assert.Equal("600", Shown("CarPrice"));
         Assert.Equal("WATCH 3\nADS TO UNLOCK", Shown("BuyVideoText"));
 
+        Load("Menu");
+        Assert.Equal(2, Data.selectedVehicle);
+        Assert.True(Scenes.vehicles.GetChild(2).gameObject.activeSelf);
+
         Click("Next");
         Assert.Equal(0, Data.selectedVehicle);
         Assert.Null(Shown("CarPrice"));
@@ -135,7 +139,6 @@ public class GameTests
 
         Load("Menu");
         Assert.Equal(1, SaveSystem.GetUnlockVehicleVideo(1));
-        Click("Next");
         Click("BuyVideo");
         Assert.True(SaveSystem.IsVehicleUnlocked(1));
         Assert.Equal(0, SaveSystem.GetUnlockVehicleVideo(1));

@@ -23,7 +23,7 @@ public class CustomizeWindows : MonoBehaviour
     /// Compared by exact float equality with the saved tint.
     /// </summary>
     private float currentTint;
-    private int changes; // because when enable changed slider value and void SliderValueCangeg is triggered...
+    private int changes; // because when enable changed slider value and void SliderValueChange is triggered...
 
     void OnEnable()
     {

@@ -310,9 +310,9 @@ public class VehicleBuilder : MonoBehaviour {
         RefreshRimsColor(rims, Helper.ColorToString(Random.ColorHSV(0, 1, 1, 1, 0.5f, 1), false));
         RefreshWindows(Random.Range(0.1f, 0.9f));
 
-        // cc falls in 0..99, so the glow is shown for 51..99, a 49 in 100 chance.
-        int cc = Random.Range(0, 100);
-        if(cc>50) {
+        // roll falls in 0..99, so the glow is shown for 51..99, a 49 in 100 chance.
+        int roll = Random.Range(0, 100);
+        if(roll>50) {
             underglowObject.SetActive(true);
         } else {
             underglowObject.SetActive(false);

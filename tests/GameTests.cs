@@ -1,5 +1,5 @@
-// One test for each job of shared/JOBS.md, played through the example's scenes as a player clicks,
-// then the rules and error paths the jobs rest on.
+// One test for each thing the game offers a player, played through the example's scenes as a
+// player clicks, then the rules and error paths these rest on.
 using System;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -74,7 +74,6 @@ public class GameTests
         return car.transform.Find("Body").Find("body").Find("underglow").gameObject.activeSelf;
     }
 
-    // Job 1
     [Fact]
     public void ScreensSwitchBehindAFadeAndASwitchDuringTheFadeIsIgnored()
     {
@@ -89,7 +88,6 @@ public class GameTests
         Assert.Equal("Garage", Screen());
     }
 
-    // Job 2
     [Fact]
     public void BrowsingWrapsAndShowsALockedCarsPriceAndAds()
     {
@@ -109,7 +107,6 @@ public class GameTests
         Assert.Null(Shown("CarPrice"));
     }
 
-    // Job 3
     [Fact]
     public void BuyingACarTakesItsPriceAndTooLittleMoneyChangesNothing()
     {
@@ -127,7 +124,6 @@ public class GameTests
         Assert.Null(Shown("CarPrice"));
     }
 
-    // Job 4
     [Fact]
     public void AdsAreSeededOnceAndTheCarUnlocksWhenTheyRunOut()
     {
@@ -144,7 +140,6 @@ public class GameTests
         Assert.Equal(0, SaveSystem.GetUnlockVehicleVideo(1));
     }
 
-    // Job 5
     [Fact]
     public void ACustomiseScreenOpensOnlyForAnUnlockedCar()
     {
@@ -158,7 +153,6 @@ public class GameTests
         Assert.True(DialogShown(1));
     }
 
-    // Job 6
     [Fact]
     public void PlaySavesTheCarSpendsFuelBlinksAndLoadsATrack()
     {
@@ -187,7 +181,7 @@ public class GameTests
         Assert.Equal(0, SaveSystem.GetCurrentFuel());
     }
 
-    // Job 7, on the second car: the screen previews on the car the garage shows.
+    // On the second car: the screen previews on the car the garage shows.
     [Fact]
     public void PaintPreviewsOnTheShownCarAndApplyPaysAndSaves()
     {
@@ -208,7 +202,6 @@ public class GameTests
         Assert.Null(Shown("Price"));
     }
 
-    // Job 8
     [Fact]
     public void AnUnownedRimCostsPriceRimsAndTakesNoColour()
     {
@@ -246,7 +239,6 @@ public class GameTests
         Assert.Equal(0, SaveSystem.GetCurrentMoney());
     }
 
-    // Job 9
     [Fact]
     public void UnderglowPreviewsBuysAndShowsOrHides()
     {
@@ -266,7 +258,6 @@ public class GameTests
         Assert.Equal("SHOW UNDERGLOW", Shown("ShowHideText"));
     }
 
-    // Job 10
     [Fact]
     public void WindowTintPreviewsTheSlidersTintAndBuysIt()
     {
@@ -282,7 +273,6 @@ public class GameTests
         Assert.Equal(0, SaveSystem.GetCurrentMoney());
     }
 
-    // Job 11
     [Fact]
     public void UpgradeBuysPowerStepsUntilMaxUpgraded()
     {
@@ -306,7 +296,6 @@ public class GameTests
         Assert.Equal(6f, SaveSystem.GetPower(0));
     }
 
-    // Job 12
     [Fact]
     public void CarsAreDressedFromTheSaveAndOnTheTrackTheAiCarAtRandom()
     {
@@ -333,7 +322,6 @@ public class GameTests
         Assert.InRange(Scenes.aiCar.materialWindows.GetFloat("_Transparency"), 0.1f, 0.9f);
     }
 
-    // Job 13
     [Fact]
     public void RaceStartSetsTheDifficultyAndRestartCostsFuel()
     {
@@ -365,7 +353,6 @@ public class GameTests
         Assert.Equal(0, SaveSystem.GetCurrentFuel());
     }
 
-    // Job 14
     [Fact]
     public void ResultsPayThePlaceCountTheRaceAndContinueToTheRewards()
     {
@@ -396,7 +383,6 @@ public class GameTests
         Assert.Equal("5 MORE RACES BEFORE NEXT LEVEL UP", Shown("LevelUpMore"));
     }
 
-    // Job 15
     [Fact]
     public void ARewardBoxPaysDoublesAfterAnotherAdAndLeadsToTheMenu()
     {
@@ -431,7 +417,6 @@ public class GameTests
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
     }
 
-    // Job 16
     [Fact]
     public void RewardedAdsPayFuelOrMoney()
     {
